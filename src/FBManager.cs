@@ -43,6 +43,7 @@ public class FBManager : SingletonMonoBehaviour<FBManager>
             10 / 100;
         botNames = new List<string>();
         base.Awake();
+        myOfflineUser = new FacebookUser(null, "ME", StatisticsManager.Instance.DailyScore, null, true, -1, -1);
 
         // Bots and their names are only built past level 2.
         if (StatisticsManager.Instance.Level > 2)
@@ -57,7 +58,7 @@ public class FBManager : SingletonMonoBehaviour<FBManager>
 
     /// <summary>
     /// Returns the Facebook profile when logged in, otherwise the local "ME" user that
-    /// FakeConstructor builds.
+    /// Awake builds.
     /// </summary>
     public FacebookUser FBUser
     {
@@ -286,9 +287,6 @@ public class FBManager : SingletonMonoBehaviour<FBManager>
                 }
             }
 
-            // myOfflineUser is set only when new bots are generated, not when saved bots are
-            // reloaded.
-            myOfflineUser = new FacebookUser(null, "ME", StatisticsManager.Instance.DailyScore, null, true, -1, -1);
             StatisticsManager.Instance.DailyChallengeBots = DataToString(fakeFBUsers);
         }
         else

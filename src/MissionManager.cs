@@ -94,10 +94,11 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
         availableMissions.Clear();
         for (int i = 0; i < availableMissionsKeys.Count; i++)
         {
-            MissionObject m = Instantiate(missionObject);
-            m.KeyLabel = availableMissionsKeys[i];
             for (int j = 1; j <= 5; j++)
             {
+                MissionObject m = Instantiate(missionObject);
+                m.KeyLabel = availableMissionsKeys[i];
+                m.MissionType = (MissionType)Enum.Parse(typeof(MissionType), m.KeyLabel.Replace("LabelKey", ""));
                 m.MissionTier = j.ToString();
                 // The target grows with the tier: j = 3 gives (3 + 1) * 100 = 400.
                 m.MissionMaxValue = (j + 1) * 100;

@@ -1,0 +1,32 @@
+/*
+ * The skins' sound families; None has no prefix, so its sound keys are the bare ones.
+ */
+public enum SkinSoundType
+{
+    None,
+    Hellycopter,
+    Catacopter,
+    PizzaTurtle,
+    Cheesy,
+    FlyingRam,
+    Otto,
+    AlienInvader,
+    MrFluffy,
+    ClockworkBird,
+    PumpkinJack,
+    Spooky,
+    RoboFlyer,
+    OfficerDonut,
+    BurgerPlane,
+    MrsGoldy,
+    Bee,
+    Sushi,
+    Hermit,
+    PopCorn,
+    Skull,
+    Plant,
+    Dragon,
+    Chilli,
+    Corn,
+    Garlic
+}
