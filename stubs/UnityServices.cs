@@ -112,7 +112,7 @@ namespace UnityEngine
                 if (values == null)
                 {
                     values = File.Exists(FilePath)
-                        ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath))
+                        ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None })
                         : new Dictionary<string, object>();
                 }
                 return values;
