@@ -19,16 +19,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute
     {
-        private readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
-        }
-
-        public string Header
-        {
-            get { return header; }
         }
     }
 
