@@ -118,13 +118,17 @@ public class FBManager : SingletonMonoBehaviour<FBManager>
         {
             GenericPanelPopup popup = UIManager.Instance.OpenModal<GenericPanelPopup>();
             popup.SetGenericPopup("ui.popup.nointernet.header", "ui.popup.nointernet.body", "ui.popup.noads.button");
+            return;
         }
 
         // Login completes asynchronously in FBLogInWrite, which asks for publish permission only
         // once the player is logged in.
         FB.LogInWithReadPermissions(new List<string>() { "public_profile", "user_friends" }, FBLogInWrite);
-        if (GameManager.Instance.CurrentGameState == GameState.Characters && FB.IsLoggedIn)
+        if (GameManager.Instance.CurrentGameState == GameState.Characters && FB.IsLoggedIn && !StatisticsManager.Instance.IsLoggedToFacebook)
+        {
             GiveLoginFBReward();
+            StatisticsManager.Instance.IsLoggedToFacebook = true;
+        }
     }
 
     public void FBLogInWrite(IResult result)

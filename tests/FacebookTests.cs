@@ -58,9 +58,15 @@ public class FacebookTests : SceneTest
         Assert.Equal(new[] { "ME", "Sam", "Kim", "Lee" }, rows.Select(row => row.text));
         Assert.Same(rows[0].transform.parent.gameObject, me.fbldb);
         Assert.Equal(new[] { manager.fbUsers[0], manager.fbUsers[2], manager.fakeFBUsers[0] }, manager.elegibleFBusers);
+        GameManager.Instance.CurrentGameState = GameState.Characters;
         manager.FBLogIn();
         Play(scene);
         Assert.Equal(60, StatisticsManager.Instance.Coins);
+        // A new profile tapping login on the characters screen while the session is open is paid once.
+        StatisticsManager.Instance.IsLoggedToFacebook = false;
+        manager.FBLogIn();
+        Play(scene);
+        Assert.Equal(110, StatisticsManager.Instance.Coins);
     }
 
     [Fact]
