@@ -104,13 +104,13 @@ public class GUIRouletteSlot : MonoBehaviour
         switch (type)
         {
             case RouletteRewardType.Headstart:
-                PrepareHeadstart(Instantiate(SingletonMonoBehaviour<RouletteManager>.Instance.GetPrefabByName(RouletteManager.ROULETTE_MANAGER_HEADSTART_NAME)));
+                PrepareHeadstart(Instantiate(RouletteManager.Instance.GetPrefabByName(RouletteManager.ROULETTE_MANAGER_HEADSTART_NAME)));
                 break;
             case RouletteRewardType.ReviveToken:
-                PrepareRevive(Instantiate(SingletonMonoBehaviour<RouletteManager>.Instance.GetPrefabByName(RouletteManager.ROULETTE_MANAGER_REVIVE_NAME)));
+                PrepareRevive(Instantiate(RouletteManager.Instance.GetPrefabByName(RouletteManager.ROULETTE_MANAGER_REVIVE_NAME)));
                 break;
             case RouletteRewardType.CharacterToken:
-                if (!SingletonMonoBehaviour<RouletteManager>.Instance.IsAvalaibleCharacters)
+                if (!RouletteManager.Instance.IsAvalaibleCharacters)
                 {
                     // With no characters available, a character reward falls back to Headstart and
                     // writes that back into winInfo so the caller sees it. The recursive call has
@@ -129,7 +129,7 @@ public class GUIRouletteSlot : MonoBehaviour
                     // created.
                     if (!isWinnerSlot)
                     {
-                        winInfo = SingletonMonoBehaviour<RouletteManager>.Instance.GetRandomCharacter();
+                        winInfo = RouletteManager.Instance.GetRandomCharacter();
                     }
                     if (winInfo != null)
                     {
@@ -151,12 +151,12 @@ public class GUIRouletteSlot : MonoBehaviour
             Destroy(character);
             candyClone = Instantiate(candy);
             candyClone.transform.parent = IconTransform;
-            candyClone.transform.localScale = new Vector3(characterScale, characterScale, characterScale); ;
+            candyClone.transform.localScale = new Vector3(characterScale, characterScale, characterScale);
             candyClone.transform.localPosition = new Vector3(-60, -50, 0);
             sparksClone = Instantiate(sparks);
             sparksClone.Play();
             sparksClone.transform.parent = IconTransform;
-            sparksClone.transform.localScale = new Vector3(1f, 1f, 1f);
+            sparksClone.transform.localScale = Vector3.one;
             sparksClone.transform.localPosition = new Vector3(-67, -45, 0);
         }
     }
@@ -180,7 +180,7 @@ public class GUIRouletteSlot : MonoBehaviour
     /// </summary>
     private GameObject GetSkinWithRouletteRewardInfo(RouletteRewardInfo info)
     {
-        this.IconTransform.transform.localPosition = Vector3.zero;
+        IconTransform.localPosition = Vector3.zero;
 
         //get character prefab
         character = Instantiate(LevelManager.Instance.SkinSwitcher.GetSkinWithType(info.character.CharacterType));
@@ -232,7 +232,7 @@ public class GUIRouletteSlot : MonoBehaviour
         // Vector2 converts to a Vector3 with z 0; the rotation below is world-space, as with the
         // other prepared rewards.
         headstartTransform.localPosition = new Vector2(20f, 0);
-        headstartTransform.localScale = new Vector3(1, 1, 1);
+        headstartTransform.localScale = Vector3.one;
         headstartTransform.eulerAngles = new Vector3(342, 211, 8);
 
         content = headstart;
@@ -243,8 +243,8 @@ public class GUIRouletteSlot : MonoBehaviour
         Transform reviveTransform = revive.transform;
         reviveTransform.parent = IconTransform;
 
-        reviveTransform.localPosition = new Vector3(0, 0, 0);
-        reviveTransform.localScale = new Vector3(1, 1, 1);
+        reviveTransform.localPosition = Vector3.zero;
+        reviveTransform.localScale = Vector3.one;
         reviveTransform.eulerAngles = new Vector3(348, 155, 6);
 
         content = revive;
@@ -285,8 +285,6 @@ public class GUIRouletteSlot : MonoBehaviour
 
     public void AnimateSlot()
     {
-        float screenCenterX = Screen.width * 0.5f;
-
         // Using the absolute world x treats x = 0 as the roulette centre. For example, a distance
         // of 1.575 gives x = (1.575 − 0.65) / 1.85 = 0.5; if curve(0.5) = 0.4, the scale is 0.6
         // and the slot is lifted by 20.
@@ -300,7 +298,6 @@ public class GUIRouletteSlot : MonoBehaviour
         else if (slotDist <= SCALE_MIN_RANGE && slotDist > SCALE_MAX_RANGE)
         {
             float x = (slotDist - SCALE_MAX_RANGE) / (SCALE_MIN_RANGE - SCALE_MAX_RANGE);
-            float y = 1 - x;
             float k = 1 - curve.Evaluate(x);
             CachedTransform.localScale = new Vector3(k, k, k);
             CachedTransform.localPosition = new Vector2(0, curve.Evaluate(x) * 50f);

@@ -1,5 +1,5 @@
 /*
- * Stand-in for Unity's host services: Debug (to the console), Screen, Time (seconds since start), Application (network
+ * Stand-in for Unity's host services: Debug (to the console), Time (seconds since start), Application (network
  * reachability the host may set, identifier, persistent data path), LayerMask, JsonUtility (handing on to Newtonsoft),
  * PlayerPrefs (one JSON file under persistentDataPath, so a profile outlives the run) and Resources with TextAsset
  * (Resources/<path>.json beside the binaries).
@@ -24,14 +24,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Console.WriteLine(message);
-        }
-    }
-
-    public static class Screen
-    {
-        public static int width
-        {
-            get { return 1080; }
         }
     }
 
