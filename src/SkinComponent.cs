@@ -97,8 +97,8 @@ public class SkinComponent : MonoBehaviour
     /// noSelectedGUIFXScale and _130 those scaled by selectedGUIFXScale, whatever the serialized
     /// values are.
     /// </summary>
-    private System.Collections.Generic.List<ParticleSystem> GUI_FX_Scaled_70 = new List<ParticleSystem>();
-    private System.Collections.Generic.List<ParticleSystem> GUI_FX_Scaled_130 = new List<ParticleSystem>();
+    private List<ParticleSystem> GUI_FX_Scaled_70 = new List<ParticleSystem>();
+    private List<ParticleSystem> GUI_FX_Scaled_130 = new List<ParticleSystem>();
     private List<ParticleSystem> uniqFlyUpEffects = new List<ParticleSystem>();
     private List<Color> colors = new List<Color>();
 
